@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class Scene_End : MonoBehaviour {
+
+
+}
