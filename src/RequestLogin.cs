@@ -9,7 +9,7 @@ public class RequestLogin : MonoBehaviour {
 	public delegate void OnLoginRequest(LoginData data);
 	public event OnLoginRequest	Evt_OnLoginRequest;
 
-	private string	requestPath = "https://www.game-service.example/ws_game/service.asmx/EfetuarLogin?login={0}&senha={1}";
+	public string	requestPath = "https://www.game-service.example/ws_game/service.asmx/EfetuarLogin?login={0}&senha={1}";
 
 	public void DoRequestLogin(string login, string pass){
 		StartCoroutine(Routine_RequestLogin(login, Utils.GetSHA1HashString( pass)) );

@@ -721,6 +721,7 @@ public class Scene_Start : MonoBehaviour
 
 			//Reseta casa
 			hd = new HouseData();
+			hd.comodos = new ComodoData[] { new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() };
 		}
 
 
