@@ -21,7 +21,16 @@ public static class Host
 	{
 		Console.WriteLine(Boot(args[0]));
 		for (string line; (line = Console.ReadLine()) != null && line.Trim() != "sair"; )
-			Console.WriteLine(Do(line));
+		{
+			try
+			{
+				Console.WriteLine(Do(line));
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+			{
+				Console.WriteLine("commands: " + Commands);
+			}
+		}
 	}
 
 	// Points the settings at the server, creates the kept GameManager object and loads "_Start".

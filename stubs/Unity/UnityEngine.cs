@@ -414,8 +414,7 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < 600; i++)
 			{
-				Task.WhenAll(requests.Select(w => w.answer)).Wait(TimeSpan.FromSeconds(20));
-				Frame();
+				AnsweredFrame();
 				if (i >= 2 && requests.Count == 0 && !LeanTween.busy && !routines.Any(r => r.www == null && r.until - Time.time < 1)
 					&& !objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Any(b => !b.started))
 					return;
@@ -425,10 +424,14 @@ namespace UnityEngine
 		public static void Wait(float seconds)
 		{
 			for (float end = Time.time + seconds; Time.time < end; )
-			{
-				Task.WhenAll(requests.Select(w => w.answer)).Wait(TimeSpan.FromSeconds(20));
-				Frame();
-			}
+				AnsweredFrame();
+		}
+
+		// The network answers in no frame time: a frame runs once the requests in flight are answered.
+		static void AnsweredFrame()
+		{
+			Task.WhenAll(requests.Select(w => w.answer)).Wait(TimeSpan.FromSeconds(20));
+			Frame();
 		}
 	}
 }
