@@ -295,7 +295,7 @@ public static class Host
 		game.paredes = new GameObject[3];
 		Comodo[][] comodos = new Comodo[3][];
 		Transform[][] refs = new Transform[3][];
-		UIBtSelectComodo[][] selects = new UIBtSelectComodo[6][];
+		UIBtSelectComodo[][] selects = rooms.Select(r => new UIBtSelectComodo[3]).ToArray();
 		for (int h = 0; h < 3; h++)
 		{
 			Transform casa = (game.casas[h] = Make("Casa" + (h + 1), game.groupCasas.transform)).transform;
@@ -336,7 +336,6 @@ public static class Host
 				select.thisButton.onClick = select.OnClick;
 				select.imgButton = Add<Image>("selo", select.transform);
 				select.opcoes = new[] { Art("completo"), Art("amanha") };
-				selects[r] = (selects[r] ?? new UIBtSelectComodo[3]);
 				selects[r][h] = select;
 			}
 		}
