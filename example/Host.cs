@@ -44,7 +44,7 @@ public static class Host
 		manager.loginRequest.requestPath = manager.loginRequest.requestPath.Replace("https://www.game-service.example", server);
 		manager.bdRequest = kept.AddComponent<WebRequests>();
 		foreach (var url in typeof(WebRequests).GetFields().Where(f => f.Name.StartsWith("url") && f.FieldType == typeof(string)))
-			url.SetValue(manager.bdRequest, ((string)url.GetValue(manager.bdRequest)).Replace("http://games.example", server));
+			url.SetValue(manager.bdRequest, ((string)url.GetValue(manager.bdRequest)).Replace("https://games.example", server));
 		kept.AddComponent<InternetReachabilityVerifier>().checkUrl = server + "/";
 		SceneManager.LoadScene("_Start");
 		return Screen();

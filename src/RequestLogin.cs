@@ -22,7 +22,11 @@ public class RequestLogin : MonoBehaviour {
 		string	xmlnodestr = www.text;
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
-        xmlDoc.LoadXml(xmlnodestr); // load
+		try {
+			xmlDoc.LoadXml(xmlnodestr); // load
+		} catch (XmlException) {
+			// resposta vazia ou fora de XML: segue como "Falhou"
+		}
 			
 		XmlNodeList result = xmlDoc.SelectNodes("*");
 		int		len = result.Count;

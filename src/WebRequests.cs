@@ -25,14 +25,14 @@ public class WebRequests : MonoBehaviour
     private char splitLinhas = '#';//separador de linhas
     
     [Header("-------- URL PAGINAS -----------")]
-    public string urlGetUserData = "http://games.example/p938/mass/unity/unity_requestData.php";
-    public string urlSorteio = "http://games.example/p938/mass/unity/unity_requestSorteio.php";
-    public string urlSaveSorteio = "http://games.example/p938/mass/unity/unity_saveSorteio.php";
-	public string urlSaveUserData = "http://games.example/p938/mass/unity/unity_saveData.php";
+    public string urlGetUserData = "https://games.example/p938/mass/unity/unity_requestData.php";
+    public string urlSorteio = "https://games.example/p938/mass/unity/unity_requestSorteio.php";
+    public string urlSaveSorteio = "https://games.example/p938/mass/unity/unity_saveSorteio.php";
+	public string urlSaveUserData = "https://games.example/p938/mass/unity/unity_saveData.php";
     public string[] urlFacebook = { "http://games.example/p938/mass/unity/unity_facebookWin.html",
                                     "http://games.example/p938/mass/unity/unity_facebook.html"};
-    public string urlSaveHouse = "http://games.example/p938/mass/unity/unity_saveHouse.php";
-    public string urlLoadHouse = "http://games.example/p938/mass/unity/unity_loadHouse.php";
+    public string urlSaveHouse = "https://games.example/p938/mass/unity/unity_saveHouse.php";
+    public string urlLoadHouse = "https://games.example/p938/mass/unity/unity_loadHouse.php";
 
     bool shareTempGanhou = false;
     private List<string> readPermission = new List<string>()
@@ -311,6 +311,7 @@ public class WebRequests : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
             DoSendSorteio(userId, userCartao, data);
         }
+        w.Dispose();
     }
 
     /// <summary>

@@ -32,13 +32,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Login_WrongPassword_ShowsThePopupForFiveSeconds()
+	public void Login_WrongPasswordOrNoAnswer_ShowsThePopupForFiveSeconds()
 	{
 		using Game game = new Game();
 		Assert.Contains("[popupLoginFailed]", game.Do("type login maria", "type senha errada", "click Entrar"));
 		Assert.StartsWith("== PageLogin ==", game.screen);
 		Assert.Contains("[popupLoginFailed]", game.Do("wait 4.5"));
 		Assert.DoesNotContain("popupLoginFailed", game.Do("wait 0.6"));
+		game.StopServer();
+		Assert.Contains("[popupLoginFailed]", game.Do("type senha maria123", "click Entrar"));
+		Assert.DoesNotContain("[blocker]", game.screen);
 	}
 
 	[Fact]
