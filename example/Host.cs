@@ -109,7 +109,7 @@ public static class Host
 	// The showing one of the live components of that name, an interactable one first.
 	static T Named<T>(string name) where T : Component
 	{
-		return Runtime.FindAll<T>().Where(c => c.gameObject.name == name && c.gameObject.activeInHierarchy).OrderBy(c => Open(c.transform) ? 0 : 1).FirstOrDefault();
+		return Runtime.FindActive<T>().Where(c => c.gameObject.name == name).OrderBy(c => Open(c.transform) ? 0 : 1).FirstOrDefault();
 	}
 
 	static bool Open(Transform t) => t == null || (t.GetComponent<CanvasGroup>()?.interactable != false && Open(t.parent));
@@ -132,7 +132,7 @@ public static class Host
 		}
 		if (game.groupCasas.activeInHierarchy)
 		{
-			foreach (Comodo c in Runtime.FindAll<Comodo>().Where(c => c.gameObject.activeInHierarchy))
+			foreach (Comodo c in Runtime.FindActive<Comodo>())
 				s.AppendLine("room " + c.gameObject.name + ": " + string.Join(" ", new[] { c.set1, c.set2, c.set3, c.set4, c.set5 }.Select(set => set.First(o => o.activeSelf).name)) + (c.isComplete ? " (complete)" : ""));
 			Transform pivot = game.cameraControls.cameraPivot, camera = game.cameraControls.cameraObject;
 			s.AppendLine("camera: pivot " + pivot.position + " facing " + pivot.forward + ", camera " + camera.position);
@@ -203,9 +203,10 @@ public static class Host
 		game = Add<Scene_Start>("Scene_Start", null);
 		game.gamePages = Enumerable.Range(0, 8).Select(i => Add<CanvasGroup>(((GameState)i).ToString(), canvas)).ToArray();
 		foreach (CanvasGroup p in game.gamePages.Skip(1))
+		{
 			p.alpha = 0;
-		foreach (CanvasGroup p in game.gamePages.Skip(1))
 			p.interactable = p.blocksRaycasts = false;
+		}
 		Transform[] page = game.gamePages.Select(p => p.transform).ToArray();
 
 		CameraControls cam = game.cameraControls = Add<CameraControls>("CameraControls", null);

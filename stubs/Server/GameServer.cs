@@ -46,7 +46,10 @@ public class GameServer
 			if (f[0] == "login")
 				logins[f[1]] = new Login { hash = f[2], id = f[3], email = f[4], nome = f[5], cards = f[6].Split(',').Select(c => c.Split(':')).ToArray() };
 			else if (f[0] == "row")
-				rows[Key(f[1].Split('@')[0], f[1].Split('@')[3])] = f[1].Split('@');
+			{
+				string[] row = f[1].Split('@');
+				rows[Key(row[0], row[3])] = row;
+			}
 			else if (f[0] == "prize")
 				prizes.Add(new Prize { day = f[1], hour = f[2] });
 		}

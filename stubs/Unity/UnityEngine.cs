@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Component
 		{
-			return Runtime.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+			return Runtime.FindActive<T>().FirstOrDefault();
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -260,7 +260,7 @@ namespace UnityEngine
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
-			BoxCollider box = Runtime.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<BoxCollider>()
+			BoxCollider box = Runtime.FindActive<BoxCollider>()
 				.Where(b => Math.Abs(b.transform.position.x - ray.origin.x) <= b.size.x / 2 && Math.Abs(b.transform.position.y - ray.origin.y) <= b.size.y / 2)
 				.Where(b => Math.Abs(b.transform.position.z - ray.origin.z) <= maxDistance)
 				.OrderBy(b => Math.Abs(b.transform.position.z - ray.origin.z)).FirstOrDefault();
@@ -337,7 +337,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static int frameCount;
 
-		public static IEnumerable<T> FindAll<T>() where T : Component => objects.SelectMany(g => g.components).OfType<T>();
+		// The components of the objects that are active in the hierarchy.
+		public static IEnumerable<T> FindActive<T>() where T : Component => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
 
 		public static void Reset()
 		{
@@ -385,7 +386,7 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+			List<MonoBehaviour> live = FindActive<MonoBehaviour>().Where(b => b.enabled).ToList();
 			foreach (MonoBehaviour b in live.Where(b => !b.started))
 			{
 				b.started = true;
@@ -416,7 +417,7 @@ namespace UnityEngine
 			{
 				AnsweredFrame();
 				if (i >= 2 && requests.Count == 0 && !LeanTween.busy && !routines.Any(r => r.www == null && r.until - Time.time < 1)
-					&& !objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Any(b => !b.started))
+					&& !FindActive<MonoBehaviour>().Any(b => !b.started))
 					return;
 			}
 		}
