@@ -123,9 +123,6 @@ public class Scene_Start : MonoBehaviour
 
 	void Start ()
 	{
-		HouseData hd = new HouseData();
-		hd.comodos = new ComodoData[] { new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() , new ComodoData() };
-
 		if(Nortavex.GameManager.instance.playerData.loginInfo.idPessoa != string.Empty)
 		{
 			LoginRequest_Evt_OnLoginRequest(Nortavex.GameManager.instance.playerData.loginInfo);

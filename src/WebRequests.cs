@@ -100,8 +100,6 @@ public class WebRequests : MonoBehaviour
     {
         if (FB.IsLoggedIn)
         {
-            // AccessToken class will have session details
-            AccessToken aToken = AccessToken.CurrentAccessToken;
             Debug.Log("Logged In Successfully!");
             ShareViaDialog();
         }

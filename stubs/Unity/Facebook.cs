@@ -23,17 +23,10 @@ namespace Facebook.Unity
 		public bool Cancelled => false;
 	}
 
-	public class AccessToken
-	{
-		public static AccessToken CurrentAccessToken { get; private set; }
-
-		internal static void LogIn() => CurrentAccessToken = new AccessToken();
-	}
-
 	public static class FB
 	{
 		public static bool IsInitialized { get; private set; }
-		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+		public static bool IsLoggedIn { get; private set; }
 
 		public static void Init(Action onInitComplete, Action<bool> onHideUnity)
 		{
@@ -45,7 +38,7 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			AccessToken.LogIn();
+			IsLoggedIn = true;
 			callback(new Result());
 		}
 
