@@ -187,7 +187,7 @@ public class WebRequests : MonoBehaviour
         else
         {
             BdData userData = null;
-            string dadosRetornados = w.text.ToString();
+            string dadosRetornados = w.text;
             linhas = dadosRetornados.Split(new char[] { splitLinhas }, System.StringSplitOptions.RemoveEmptyEntries); 
             for (int i = 0; i < linhas.Length; i++)
             {
@@ -239,7 +239,7 @@ public class WebRequests : MonoBehaviour
         }
         else
         {
-            string dadosRetornados = w.text.ToString();
+            string dadosRetornados = w.text;
             if (w.text.Trim() == string.Empty)
             {
                 if (Evt_OnRequestSorteio != null)
@@ -351,7 +351,7 @@ public class WebRequests : MonoBehaviour
         }
         else
         {
-            Debug.Log(w.text.ToString());
+            Debug.Log(w.text);
         }
         w.Dispose();
         yield return new WaitForEndOfFrame();
@@ -380,7 +380,7 @@ public class WebRequests : MonoBehaviour
         }
         else
         {
-            Debug.Log(w.text.ToString());
+            Debug.Log(w.text);
         }
         w.Dispose();
         yield return new WaitForEndOfFrame();
@@ -413,7 +413,7 @@ public class WebRequests : MonoBehaviour
         {           
             HouseData data = new HouseData();
             data.comodos = new ComodoData[] { new ComodoData(), new ComodoData(), new ComodoData(), new ComodoData(), new ComodoData(), new ComodoData() };
-            string serialized = w.text.ToString();
+            string serialized = w.text;
             if(serialized.Trim() != string.Empty) data = JsonConvert.DeserializeObject<HouseData>(serialized);
             if (Evt_OnRestoreHouse != null)
                 Evt_OnRestoreHouse(data);
