@@ -1,6 +1,6 @@
 using Xunit;
 
-// The rules that the jobs rest on: the day lock, the draw's hour, the house reset and the camera's limits.
+// The rules that the play rests on: the day lock, the draw's hour, the house reset and the camera's limits.
 public class RuleTests
 {
 	[Theory]

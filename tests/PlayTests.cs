@@ -1,8 +1,8 @@
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of ../shared/DESIGN.md, through the scene that the start builds and the server stand-in.
-public class JobTests
+// One test for each thing a player does, played through the scene that the start builds and the server stand-in.
+public class PlayTests
 {
 	[Fact]
 	public void Start_ShowsLogin_ThenTheCardPageWhileTheLoginIsKept()
